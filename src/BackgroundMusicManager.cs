@@ -1,5 +1,7 @@
 using UnityEngine;
 
+public enum BackgroundMusicManagerState {Stopped, Playing, FadeIn, FadeToMute, FadeToOtherClip}
+
 /// <summary>
 /// Music player that survives scene loads; fades in, out to silence, or across to another clip,
 /// driven by a small state machine in Update.

@@ -1,9 +1,11 @@
 using UnityEngine;
+using UnityEngine.SocialPlatforms.GameCenter;
 
 public class GameCenter : MonoBehaviour {
 	
 	void Start () {
 		DontDestroyOnLoad(transform.gameObject);
+		Social.localUser.Authenticate(ProcessAuthentication);
 	}
 	
 
@@ -16,6 +18,7 @@ public class GameCenter : MonoBehaviour {
 	}
 	
 	public static void ReportToLeaderBoard(string leaderboard, long record){
+		Social.ReportScore(record, leaderboard, success => {});
 	}
 		
 	//ArchName has to be unique and the name couldnt contain any white spaces
@@ -26,6 +29,7 @@ public class GameCenter : MonoBehaviour {
 		int newValue = oldValue + 1;
 		
 		PlayerPrefs.SetInt(user + "_@_" + archName,newValue);
+		Social.ReportProgress(archName, Mathf.Min(100f, newValue * 100f / maxArchValue), success => {});
 		
 		PlayerPrefs.Save();
 		
@@ -38,6 +42,7 @@ public class GameCenter : MonoBehaviour {
 		
 		//every achievement is a pref with the form user_@_name
 		PlayerPrefs.DeleteAll();
+		GameCenterPlatform.ResetAllAchievements(HandleAchievementsReset);
 	}
 	
 

@@ -1,5 +1,7 @@
 using UnityEngine;
 
+public enum PauseMode {Playing, Paused, ShowMap}
+
 
 /// <summary>
 /// In-game overlay: countdown with mood faces, bonus and penalty pop-ups, pause menu, clickable
@@ -228,8 +230,8 @@ public class GameGUI : BasicGUIFunction
 			GUI.skin = selectedSkin;
 			drawMiniMap();
             GUI.skin = selectedSkin;
-			// The pause button is hidden unless the player status is Normal.
-			if (colliderChecker.status == ColliderChecker.PlayerStatus.Normal &&
+			// The pause button is hidden unless the player status is Playing.
+			if (colliderChecker.status == ColliderChecker.GameStatus.Playing &&
 			    GUI.Button(new Rect(Screen.width - pauseButtonPosition.width,Screen.height - pauseButtonPosition.height,pauseButtonPosition.width,pauseButtonPosition.height), "PAUSE"))
 			{
 				OnApplicationPause();

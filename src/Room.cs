@@ -9,7 +9,7 @@ public class Room {
 	public bool south;
 	
 	/// <summary>
-	/// One flag per open side: north 1, south 2, east 4, west 8. North plus west gives 9, and the
+	/// One flag per closed side: north 1, south 2, east 4, west 8. North plus west gives 9, and the
 	/// result always stays within 0..15.
 	/// </summary>
 	public int getRoomBit ()

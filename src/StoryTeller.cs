@@ -1,5 +1,7 @@
 using UnityEngine;
 
+public enum StoryState {FadeIn, Waiting, FadeOut}
+
 public class StoryTeller : MonoBehaviour {
 	
 	public Texture[] storyTextures;
