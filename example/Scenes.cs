@@ -4,13 +4,13 @@ using UnityEngine;
 
 public static class Scenes {
 	public static void Register() {
-		Engine.RegisterScene("MainMenu", () => { Cam(0); Obj("GameCenter").AddComponent<GameCenter>(); Art<Gui_MainMenu>(Obj("Gui_MainMenu")); });
-		Engine.RegisterScene("OptionMenu", () => { Cam(0); Art<Gui_OptionChoice>(Obj("Gui_OptionChoice")); });
+		Engine.RegisterScene("MainMenu", () => { Back(); Cam(0); Obj("GameCenter").AddComponent<GameCenter>(); Art<Gui_MainMenu>(Obj("Gui_MainMenu")); });
+		Engine.RegisterScene("OptionMenu", () => { Back(); Cam(0); Art<Gui_OptionChoice>(Obj("Gui_OptionChoice")); });
 		Engine.RegisterScene("Game", Game);
-		Engine.RegisterScene("WinScene", () => { Cam(2); Art<WinScreenGUI>(Obj("WinScreenGUI")); });
-		Engine.RegisterScene("LoseScene", () => { Cam(3); Art<Gui_EngGame>(Obj("Gui_EngGame")); });
+		Engine.RegisterScene("WinScene", () => { Back(); Cam(2); Art<WinScreenGUI>(Obj("WinScreenGUI")); });
+		Engine.RegisterScene("LoseScene", () => { Back(); Cam(3); Art<Gui_EngGame>(Obj("Gui_EngGame")); });
 		Engine.RegisterScene("Tutorial", Tutorial);
-		Engine.RegisterScene("Credits", () => { Cam(0); Art<WaitOrClick>(Obj("Credits")).nextScene = "MainMenu"; });
+		Engine.RegisterScene("Credits", () => { Back(); Cam(0); Art<WaitOrClick>(Obj("Credits")).nextScene = "MainMenu"; });
 		Prefabs();
 	}
 
@@ -78,6 +78,9 @@ public static class Scenes {
 
 	// ---------- scenes
 
+	// A menu background, sized to cover the screen.
+	static void Back() { GuiTex("Background", new Vector3(0.5f, 0.5f, 0), Vector3.zero).AddComponent<BackgroundCenter>().backgroundMode = BackgroundCenter.BackgroundMode.Outer; }
+
 	static void Tutorial() {
 		GameObject cam = Cam(0);
 		Art<GUI_Tutorial>(cam);
@@ -110,6 +113,7 @@ public static class Scenes {
 		Obj("DynamicMapCamera", map, "DynamicMapCamera").AddComponent<Camera>();
 
 		GameObject pad = GuiTex("DPad", new Vector3(0.15f, 0.225f, 0), new Vector3(0.3f, 0.45f, 1));
+		pad.AddComponent<GuiTextureAspectRatioCorrection>();
 		DPadController dpad = pad.AddComponent<DPadController>();
 		dpad.LightMoviment = new Vector2(0.3f, 0.3f);
 		Obj("light quad", pad).AddComponent<GUITexture>().texture = Tex("light quad");
@@ -158,11 +162,12 @@ public static class Scenes {
 			GameObject r = Trigger(null, tag, name);
 			Clip(r.AddComponent<Animation>(), "MapCapture", 0.5f, WrapMode.Once, "SelfDestroy");
 			r.AddComponent<AnimationEvent_Destroy>();
+			r.AddComponent<LookAtCamera>();
 			return r;
 		});
 	}
 
-	static void Plane(string name, string tag) { P(name, () => { GameObject r = Obj(name, null, tag); r.AddComponent<Renderer>(); return r; }); }
+	static void Plane(string name, string tag) { P(name, () => { GameObject r = Obj(name, null, tag); r.AddComponent<Renderer>(); r.AddComponent<RandomAtlas>(); return r; }); }
 
 	static void Prefabs() {
 		P("Music", () => {
@@ -203,7 +208,8 @@ public static class Scenes {
 		P("Trap_Grinder", () => {
 			GameObject r = Obj("Trap_Grinder");
 			Animation a = r.AddComponent<Animation>();
-			Clip(a, "Grinder_Eject", 1, WrapMode.Once);
+			Clip(a, "Grinder_Eject", 1, WrapMode.Once, "play_1", "play_2");
+			r.AddComponent<AnimationEvent_PlaySounds>().audioClips = Clips("grind1", "grind2", "grind3", "grind4", "grind5");
 			Clip(a, "Grinder_trap", 1, WrapMode.Loop);
 			Obj("Collider Spatial", r).AddComponent<BoxCollider>();
 			foreach (string n in new[] { "FirstRoller", "SecondRoller" }) {
@@ -217,11 +223,14 @@ public static class Scenes {
 		P("Trap_Gate", () => {
 			GameObject r = Obj("Trap_Gate");
 			Animation a = r.AddComponent<Animation>();
-			Clip(a, "Gate_Close", 0.5f, WrapMode.Once);
+			Clip(a, "Gate_Close", 0.5f, WrapMode.Once, "play");
 			Clip(a, "Gate_Open", 0.5f, WrapMode.Once);
+			r.AddComponent<AnimationEvent_PlaySound>().audio.clip = new AudioClip { name = "gate_slam" };
 			r.AddComponent<GateTrap>();
-			Trigger(r, "Gate_Dead");
-			Trigger(Obj("Back", r), "Gate_Dead_Back");
+			Trigger(r, "Gate_Dead").transform.localPosition = new Vector3(0, 0, -0.3f);
+			GameObject back = Obj("Back", r);
+			back.transform.localPosition = new Vector3(0, 0, 0.3f);
+			Trigger(back, "Gate_Dead_Back");
 			return r;
 		});
 		P("FinishDoor", () => {
