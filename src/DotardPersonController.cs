@@ -113,8 +113,8 @@ public class DotardPersonController : MonoBehaviour {
 		if(posx>=maze.GetLength(0) || posy>=maze.GetLength(1)) {
 			return false;
 		}
-		// the closed exit door holds back the row beyond the maze until the key is found
-		if(GlobalVariable.quizMode == 1 && posy == maze.GetLength(1)-2 && colliderChecker != null && !colliderChecker.hasFindKey) {
+		// the closed exit door, in the middle of its cell, holds the player back until the key is found
+		if(GlobalVariable.quizMode == 1 && (int)(p.z+2.0f) >= maze.GetLength(1)-2 && colliderChecker != null && !colliderChecker.hasFindKey) {
 			return false;
 		}
 		return maze[posx,posy].isCamminable;

@@ -63,7 +63,6 @@ namespace UnityEngine
 	{
 		public GUIStyle label = new GUIStyle();
 		public GUIStyle button = new GUIStyle();
-		public GUIStyle box = new GUIStyle();
 	}
 
 	public class GUILayoutOption
