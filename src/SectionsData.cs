@@ -125,7 +125,7 @@ public class SectionsData {
 				new TrapPositionData(0, -1, "Oil", 270),
 				
 			};
-		// Index 2 is the piece the helper picks for a room with no openings (bit 0). It allows all
+		// Index 2 is the piece the helper picks for a room with no closed side (bit 0). It allows all
 		// five spots, including both x offsets.
 		i2++;
 		// items[2] _ | _
@@ -173,7 +173,7 @@ public class SectionsData {
 				new TrapPositionData(0, 1, "Oil", 0),
 				
 			};
-		// Index 3 serves rooms with a single opening. It has two Trap_Gate spots, (0,1) and (0,0),
+		// Index 3 serves rooms with a single closed side. It has two Trap_Gate spots, (0,1) and (0,0),
 		// both turned 270.
 		i2++;
 		// items[3] |_ | _
@@ -216,7 +216,7 @@ public class SectionsData {
 			new TrapPositionData(0, 1, "Oil", 270),
 			
 		};
-		// Index 4 serves rooms with three openings and equals
+		// Index 4 serves rooms with three closed sides and equals
 		// SectionInstanciateHelper.BLIND_WAY_SECTIONINDEX. Only (1,0) and (0,0) take traps.
 		i2++;
 		//items[4] _|_|| _
@@ -245,7 +245,7 @@ public class SectionsData {
 			new TrapPositionData(0, 0, "Oil", 0),
 				
 			};
-		// Index 5 is the four-opening piece. It gets an empty array rather than null, so code
+		// Index 5 is the piece with four closed sides. It gets an empty array rather than null, so code
 		// iterating it sees no traps instead of failing.
 		i2++;
 		//items[5] SPAWN
