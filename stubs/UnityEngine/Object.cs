@@ -112,7 +112,7 @@ namespace UnityEngine
 			return received;
 		}
 
-		internal static IEnumerable<GameObject> Live { get { return Engine.objects.Where(o => !o.destroyed && !o.isPrefab && o.active).ToList(); } }
+		internal static IEnumerable<GameObject> Live { get { return Engine.objects.Where(o => !o.destroyed && o.active).ToList(); } }
 
 		// "/A/B" starts at a root object; only active objects are found.
 		public static GameObject Find(string name)
