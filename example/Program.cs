@@ -1,6 +1,7 @@
 // The host: registers the scenes and prefabs, runs the frame loop, turns typed lines into taps and
 // touches and prints what the screen would show.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using UnityEngine;
 
@@ -79,6 +80,54 @@ public static class Program {
 		if (p != null) {
 			Vector3 v = p.transform.position;
 			Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "player {0:0.00} {1:0.00} {2:0.00}", v.x, v.y, v.z));
+			View(p);
+		}
+	}
+
+	static int Cell(float v) { return (int)(v + 1.5f); }
+
+	static readonly Dictionary<string, char> marks = new Dictionary<string, char> {
+		{ "Oil", 'o' }, { "Sand", 's' }, { "map", 'm' }, { "key", 'k' }, { "CloseDoor", 'D' }, { "FinishArea", 'E' } };
+
+	// What the game camera looks at, a character a cell, north up: 4 rows ahead of the player, 2 behind and
+	// 5 columns each side. While the full map is shown, the map texture that ColliderChecker fills instead.
+	static void View(GameObject player) {
+		LevelCreateScript level = (LevelCreateScript)GameObject.FindGameObjectWithTag("LevelGenerator").GetComponent("LevelCreateScript");
+		MazeCellInfo[,] maze = level.mazeLogicalInfo;
+		ColliderChecker checker = player.GetComponent<ColliderChecker>();
+		int size = maze.GetLength(0), px = Cell(player.transform.position.x), py = Cell(player.transform.position.z);
+		Dictionary<(int, int), char> at = new Dictionary<(int, int), char>();
+		bool full = GameObject.Find("/MapView/DynamicMap/MapInfoFull") != null;
+		if (full) {
+			Transform map = GameObject.Find("/MapView").transform;
+			for (int k = 0; k < map.childCount; k++) {
+				// the icons are named Icon_Map<x>_<y> and Icon_Key<x>_<y>
+				string[] name = map.GetChild(k).name.Split('_');
+				if (name.Length == 3) at[(int.Parse(name[1].Substring(3)), int.Parse(name[2]))] = name[1].StartsWith("Map") ? 'm' : 'k';
+			}
+		} else {
+			foreach (GameObject group in level.mazeGroups) {
+				if (!group.active) continue;
+				for (int k = 0; k < group.transform.childCount; k++) {
+					Transform t = group.transform.GetChild(k);
+					TrapCycle cycle = t.GetComponent<TrapCycle>();
+					string tag = t.gameObject.tag == "Untagged" && t.childCount > 0 ? t.GetChild(0).gameObject.tag : t.gameObject.tag;
+					if (cycle != null) at[(Cell(t.position.x), Cell(t.position.z))] = cycle.armed ? 'X' : 'x';
+					else if (marks.ContainsKey(tag) && !(tag == "CloseDoor" && checker.hasFindKey)) at[(Cell(t.position.x), Cell(t.position.z))] = marks[tag];
+				}
+			}
+		}
+		at[(px, py)] = '@';
+		Console.WriteLine(full ? "map" : "view");
+		for (int y = full ? size - 1 : py + 4; y >= (full ? 0 : py - 2); y--) {
+			string row = full ? "  |" : "  ";
+			for (int x = full ? 0 : px - 5; x <= (full ? size - 1 : px + 5); x++) {
+				char c;
+				if (at.TryGetValue((x, y), out c)) row += c;
+				else if (full) row += checker.miniMapTexture.GetPixel(x + 1, y + 1).a > 0 ? '#' : ' ';
+				else row += x < 0 || y < 0 || x >= size || y >= size || !maze[x, y].isCamminable ? '#' : '.';
+			}
+			Console.WriteLine(full ? row + "|" : row);
 		}
 	}
 }

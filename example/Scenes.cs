@@ -153,13 +153,17 @@ public static class Scenes {
 
 	static void P(string name, System.Func<GameObject> build) { Engine.RegisterPrefab(name, build); }
 
-	// A root with one trigger child.
-	static void Trap(string name, string tag) { P(name, () => { GameObject r = Obj(name); Trigger(r, tag); return r; }); }
+	// A root with one trigger child; a deadly one comes and goes.
+	static void Trap(string name, string tag, bool deadly = false) { P(name, () => { GameObject r = Obj(name), t = Trigger(r, tag); if (deadly) Cycle(r, t); return r; }); }
 
-	// A collectable: the trigger itself plays MapCapture, whose SelfDestroy event removes it.
+	static void Cycle(GameObject root, params GameObject[] triggers) { root.AddComponent<TrapCycle>().triggers = triggers; }
+
+	// A collectable: the trigger itself plays MapCapture, whose SelfDestroy event removes it. Its box is
+	// small enough that the player stands in its cell when picking it up.
 	static void Pickup(string name, string tag) {
 		P(name, () => {
 			GameObject r = Trigger(null, tag, name);
+			r.GetComponent<BoxCollider>().size = new Vector3(0.4f, 1, 0.4f);
 			Clip(r.AddComponent<Animation>(), "MapCapture", 0.5f, WrapMode.Once, "SelfDestroy");
 			r.AddComponent<AnimationEvent_Destroy>();
 			r.AddComponent<LookAtCamera>();
@@ -185,9 +189,9 @@ public static class Scenes {
 			return go;
 		});
 
-		Trap("DoorTrap", "DoorTrap");
-		Trap("FlameTrap_floor", "FlameTrap");
-		Trap("BladeTrap_Floor", "BladeTrap");
+		Trap("DoorTrap", "DoorTrap", true);
+		Trap("FlameTrap_floor", "FlameTrap", true);
+		Trap("BladeTrap_Floor", "BladeTrap", true);
 		Trap("Oil", "Oil");
 		Trap("Var_CollapsedCorridor", "Sand");
 		Trap("Var_CollapsedCorridorMini", "Sand");
@@ -197,12 +201,13 @@ public static class Scenes {
 			GameObject r = Obj("WallTrap"), t = Trigger(r, "WallTrap");
 			Obj("DoorLeft", t);
 			Obj("DoorRight", t);
+			Cycle(r, t);
 			return r;
 		});
 		P("Catapult", () => {
 			GameObject r = Obj("Catapult");
 			Obj("KeyPlane", r).AddComponent<Renderer>().enabled = false;
-			Trigger(Obj("Arm", r), "CatapultTrap");
+			Cycle(r, Trigger(Obj("Arm", r), "CatapultTrap"));
 			return r;
 		});
 		P("Trap_Grinder", () => {
@@ -217,7 +222,7 @@ public static class Scenes {
 				Obj("Grinder_Wheels01", roller).AddComponent<Renderer>();
 				Obj("Grinder_Wheels02", roller).AddComponent<Renderer>();
 			}
-			Trigger(r, "Grinder_Dead");
+			Cycle(r, Trigger(r, "Grinder_Dead"));
 			return r;
 		});
 		P("Trap_Gate", () => {
@@ -227,10 +232,10 @@ public static class Scenes {
 			Clip(a, "Gate_Open", 0.5f, WrapMode.Once);
 			r.AddComponent<AnimationEvent_PlaySound>().audio.clip = new AudioClip { name = "gate_slam" };
 			r.AddComponent<GateTrap>();
-			Trigger(r, "Gate_Dead").transform.localPosition = new Vector3(0, 0, -0.3f);
-			GameObject back = Obj("Back", r);
+			GameObject front = Trigger(r, "Gate_Dead"), back = Obj("Back", r);
+			front.transform.localPosition = new Vector3(0, 0, -0.3f);
 			back.transform.localPosition = new Vector3(0, 0, 0.3f);
-			Trigger(back, "Gate_Dead_Back");
+			Cycle(r, front, Trigger(back, "Gate_Dead_Back"));
 			return r;
 		});
 		P("FinishDoor", () => {

@@ -26,10 +26,32 @@ public class GameTests
 		Engine.Frame();
 	}
 
-	// The instances of a prefab in the maze, with their cells.
-	static List<Transform> Built(string prefab)
+	// What the maze placed: sections, traps, variants and collectables.
+	static IEnumerable<Transform> Placed()
 	{
-		return Level().mazeGroups.Cast<GameObject>().SelectMany(g => Enumerable.Range(0, g.transform.childCount).Select(k => g.transform.GetChild(k))).Where(t => t.name == prefab + "(Clone)").ToList();
+		return Level().mazeGroups.Cast<GameObject>().SelectMany(g => Enumerable.Range(0, g.transform.childCount).Select(k => g.transform.GetChild(k)));
+	}
+
+	// The instances of a prefab in the maze, with their cells.
+	static List<Transform> Built(string prefab) { return Placed().Where(t => t.name == prefab + "(Clone)").ToList(); }
+
+	static (int, int)[] Beside((int i, int j) c) { return new[] { (c.i + 1, c.j), (c.i - 1, c.j), (c.i, c.j + 1), (c.i, c.j - 1) }; }
+
+	// A shortest way over walkable cells.
+	static List<(int, int)> Way((int, int) from, (int, int) to)
+	{
+		Dictionary<(int, int), (int, int)> back = new Dictionary<(int, int), (int, int)> { [from] = from };
+		Queue<(int, int)> queue = new Queue<(int, int)>(new[] { from });
+		while (queue.Count > 0) {
+			(int, int) c = queue.Dequeue();
+			foreach ((int, int) n in Beside(c).Where(n => At(n).isCamminable && !back.ContainsKey(n))) {
+				back[n] = c;
+				queue.Enqueue(n);
+			}
+		}
+		List<(int, int)> way = new List<(int, int)> { to };
+		while (way[0] != from) way.Insert(0, back[way[0]]);
+		return way;
 	}
 
 	static bool Safe((int i, int j) c) { return At(c).isCamminable && !At(c).hasTrap && At(c).collectableObject == CollectableObject.None; }
@@ -39,7 +61,7 @@ public class GameTests
 	{
 		foreach (Transform t in prefabs.SelectMany(Built)) {
 			(int i, int j) c = Cell(t.position);
-			foreach ((int, int) n in new[] { (c.i + 1, c.j), (c.i - 1, c.j), (c.i, c.j + 1), (c.i, c.j - 1) }) if (Safe(n)) return (t, c, n);
+			foreach ((int, int) n in Beside(c)) if (Safe(n)) return (t, c, n);
 		}
 		throw new InvalidOperationException("no " + prefabs[0]);
 	}
@@ -155,11 +177,13 @@ public class GameTests
 	{
 		Start(violence);
 		var s = Spot(trap);
-		Func<string> look = () => string.Join(",", Tree(s.t).Select(t => t.name + t.gameObject.active + (t.GetComponent<Renderer>() != null && t.GetComponent<Renderer>().enabled)));
+		// the triggers come and go with the trap's cycle
+		Func<string> look = () => string.Join(",", Tree(s.t).Select(t => t.name + (t.gameObject.active || t.GetComponent<BoxCollider>()?.isTrigger == true) + (t.GetComponent<Renderer>() != null && t.GetComponent<Renderer>().enabled)));
 		Put(s.from);
 		string before = look();
 		float timeStart = Gui().timeStart;
 		Put(s.at);
+		RunUntil(() => Checker().status != ColliderChecker.GameStatus.Playing, 3);
 		Assert.NotEqual(ColliderChecker.GameStatus.Playing, Checker().status);
 		Assert.False(Controller().enabled);
 		Assert.Equal(timeStart - 10, Gui().timeStart);
@@ -187,6 +211,7 @@ public class GameTests
 		Tree(s.t).Single(t => t.gameObject.tag.StartsWith("Gate_Dead") && t.gameObject.tag != trigger).position += Vector3.up * 5;
 		Func<int> keyPlans = () => Tree(s.t).Count(t => t.name == "GatePlayerKeyPlan(Clone)");
 		Put(s.at);
+		RunUntil(() => Checker().status != ColliderChecker.GameStatus.Playing, 3);
 		Assert.NotEqual(ColliderChecker.GameStatus.Playing, Checker().status);
 		Assert.True(s.t.GetComponent<Animation>().IsPlaying("Gate_Close"));
 		Assert.Equal(1, keyPlans());
@@ -368,6 +393,36 @@ public class GameTests
 		Engine.Frame();
 		Assert.True(groups[2, 2].active && groups[2, 3].active && groups[3, 2].active && groups[3, 3].active);
 		Assert.False(groups[1, 1].active || groups[1, 2].active || groups[2, 1].active);
+		Assert.Empty(Host.Errors());
+	}
+
+	[Fact]
+	public void DPadWalkReachesTheExitPassingEachTrapWhileItRests()
+	{
+		Start(difficulty: 0);
+		PlayerPrefs.SetInt("inputTypeMode", 1);
+		List<(int, int)> way = Way(Cell(Player().position), Cell(Built("Finish")[0].position));
+		int traps = 0;
+		for (int k = 1; k < way.Count - 1; k++) {
+			(int i, int j) from = way[k - 1], to = way[k];
+			TrapCycle trap = Placed().Where(t => Cell(t.position) == to).Select(t => t.GetComponent<TrapCycle>()).FirstOrDefault(c => c != null);
+			if (trap != null) {
+				traps++;
+				RunUntil(() => trap.triggers[0].active, 3);
+				RunUntil(() => !trap.triggers[0].active, 3);
+			}
+			// held until the player passes the middle of the next cell
+			Engine.touches.Add(new Touch { position = Pad(from, to), phase = TouchPhase.Began });
+			RunUntil(() => (to.i - 1 - Player().position.x) * (to.i - from.i) + (to.j - 1 - Player().position.z) * (to.j - from.j) <= 0, 2);
+			Engine.touches.Clear();
+			RunUntil(() => Controller().GetSpeed() == 0, 1);
+			Assert.Equal(to, Cell(Player().position));
+			Assert.Equal(ColliderChecker.GameStatus.Playing, Checker().status);
+		}
+		Assert.True(traps > 2);
+		Engine.touches.Add(new Touch { position = Pad(way[way.Count - 2], way[way.Count - 1]), phase = TouchPhase.Began });
+		RunUntil(() => Application.loadedLevelName == "WinScene", 6);
+		Assert.Equal("WinScene", Application.loadedLevelName);
 		Assert.Empty(Host.Errors());
 	}
 
