@@ -159,11 +159,11 @@ public static class Scenes {
 	static void Cycle(GameObject root, params GameObject[] triggers) { root.AddComponent<TrapCycle>().triggers = triggers; }
 
 	// A collectable: the trigger itself plays MapCapture, whose SelfDestroy event removes it. Its box is
-	// small enough that the player stands in its cell when picking it up.
+	// small enough, even turned toward the camera, that the player stands in its cell when picking it up.
 	static void Pickup(string name, string tag) {
 		P(name, () => {
 			GameObject r = Trigger(null, tag, name);
-			r.GetComponent<BoxCollider>().size = new Vector3(0.4f, 1, 0.4f);
+			r.GetComponent<BoxCollider>().size = new Vector3(0.3f, 0.3f, 0.3f);
 			Clip(r.AddComponent<Animation>(), "MapCapture", 0.5f, WrapMode.Once, "SelfDestroy");
 			r.AddComponent<AnimationEvent_Destroy>();
 			r.AddComponent<LookAtCamera>();
