@@ -122,10 +122,12 @@ public static class Program {
 		for (int y = full ? size - 1 : py + 4; y >= (full ? 0 : py - 2); y--) {
 			string row = full ? "  |" : "  ";
 			for (int x = full ? 0 : px - 5; x <= (full ? size - 1 : px + 5); x++) {
+				// art set into a wall, such as a collapsed dead end, stays a wall
 				char c;
-				if (at.TryGetValue((x, y), out c)) row += c;
+				if (!full && (x < 0 || y < 0 || x >= size || y >= size || !maze[x, y].isCamminable)) row += '#';
+				else if (at.TryGetValue((x, y), out c)) row += c;
 				else if (full) row += checker.miniMapTexture.GetPixel(x + 1, y + 1).a > 0 ? '#' : ' ';
-				else row += x < 0 || y < 0 || x >= size || y >= size || !maze[x, y].isCamminable ? '#' : '.';
+				else row += '.';
 			}
 			Console.WriteLine(full ? row + "|" : row);
 		}
