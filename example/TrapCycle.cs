@@ -9,7 +9,7 @@ public class TrapCycle : MonoBehaviour {
 	public bool armed {
 		get {
 			float cycle = armedSeconds + restingSeconds;
-			float t = (Time.time + 0.4f * transform.position.x + 0.3f * transform.position.z) % cycle;
+			float t = (Time.time + 0.2f * transform.position.x + 0.15f * transform.position.z) % cycle;
 			return (t + cycle) % cycle < armedSeconds;
 		}
 	}
