@@ -69,7 +69,21 @@ public static class Program {
 			Console.WriteLine("sounds " + string.Join(", ", Engine.played.GetRange(playSeen, Engine.played.Count - playSeen)));
 			playSeen = Engine.played.Count;
 		}
-		foreach (Drawn d in Engine.drawn) {
+		// The engine draws each active GUITexture and GUIText itself, and the full map's TextMesh, active only
+		// with the map; in these scenes they stand on untagged objects. Rects are turned to the top left origin.
+		List<Drawn> shown = new List<Drawn>(Engine.drawn);
+		foreach (GameObject go in GameObject.FindGameObjectsWithTag("Untagged")) {
+			GUITexture tex = go.GetComponent<GUITexture>();
+			GUIText label = go.GetComponent<GUIText>();
+			TextMesh mesh = go.GetComponent<TextMesh>();
+			if (tex != null && tex.enabled) {
+				Rect r = tex.GetScreenRect();
+				shown.Add(new Drawn { kind = "GUITexture", text = tex.texture.name, rect = new Rect(r.x, Screen.height - r.y - r.height, r.width, r.height), hasRect = true });
+			}
+			if (label != null && label.enabled) shown.Add(new Drawn { kind = "GUIText", text = label.text });
+			if (mesh != null) shown.Add(new Drawn { kind = "TextMesh", text = mesh.text });
+		}
+		foreach (Drawn d in shown) {
 			string s = "  " + d.kind;
 			if (d.items != null) s += " [" + string.Join("|", d.items) + "] " + d.selected;
 			else if (!string.IsNullOrEmpty(d.text)) s += " \"" + d.text + "\"";
