@@ -26,11 +26,11 @@ public class AlphaFade : MonoBehaviour {
 		renderer.material.color = new Color(0,0,0,alphaComp);
 		
 		if(alphaComp == 0){
-			// Destroys the parent when present; otherwise only this component is removed.
+			// Destroys the parent when present; otherwise this object.
 			if(transform.parent != null && transform.parent.gameObject != null){
 				Destroy(transform.parent.gameObject);
 			} else {
-				DestroyObject(this);
+				DestroyObject(gameObject);
 			}
 		}
 		

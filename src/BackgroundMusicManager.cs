@@ -81,11 +81,11 @@ public class BackgroundMusicManager : MonoBehaviour {
 	
 	
 	/// <summary>
-	/// Asking for the clip already current does nothing. While fading out, only nextClip changes,
-	/// so the newest request wins when the fade ends.
+	/// Asking for the clip already current and next does nothing. While fading out, only nextClip
+	/// changes, so the newest request wins when the fade ends.
 	/// </summary>
 	private void InternalFadeToMusic(int index){
-		if(index == currentClip){
+		if(index == currentClip && index == nextClip){
 			return;	
 		}
 		

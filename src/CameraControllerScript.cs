@@ -34,7 +34,7 @@ public class CameraControllerScript : MonoBehaviour
 			cameraTransform.position += targetVelocityVector;
 		}
 		if (cameraMode == CameraMode.MoveTranslate) {
-			cameraTransform.Translate (targetVelocityVector);
+			cameraTransform.Translate (targetVelocityVector, Space.World);
 		}
 		// Clamp after moving so neither mode can leave the bounds; y stays unclamped.
 		Vector3 currentCameraPos = cameraTransform.position;//Contrainting within limits

@@ -21,7 +21,7 @@ public class CameraFade : MonoBehaviour
 	public bool fadeToNewMusicAtStartUp = false;
 	public int newMusicIndex = 0;
     private float currentAlpha = 1.0f;
-    private int fadeDirection = -1;
+    private int fadeDirection = 0;
 	private float currentDuration;
 	private float targetAlpha;
 	
@@ -177,8 +177,9 @@ public class CameraFade : MonoBehaviour
     public void OnGUI()
     {
 		
-		// Steps only while short of the target, so a finished fade draws without changing alpha.
-		if ( (fadeDirection == -1 && currentAlpha>targetAlpha ) || (fadeDirection==1 && currentAlpha < targetAlpha ) ) {
+		// Steps once a frame, in the repaint pass, and only while short of the target, so a finished
+		// fade draws without changing alpha.
+		if ( Event.current.type == EventType.Repaint && ((fadeDirection == -1 && currentAlpha>targetAlpha ) || (fadeDirection==1 && currentAlpha < targetAlpha )) ) {
             
 			currentAlpha += fadeDirection * (alphaDifference  * (Time.deltaTime/currentDuration ) );
 				

@@ -125,8 +125,8 @@ public class ColliderChecker : MonoBehaviour {
 			miniMapIndexPartMix[p]=p;
 		}
 		for(int mix=0;mix<GlobalVariable.mapPartNumberOfPieces*4;mix++) {
-			int r1=Random.Range(0,GlobalVariable.mapPartNumberOfPieces-1);
-			int r2=Random.Range(0,GlobalVariable.mapPartNumberOfPieces-1);
+			int r1=Random.Range(0,GlobalVariable.mapPartNumberOfPieces);
+			int r2=Random.Range(0,GlobalVariable.mapPartNumberOfPieces);
 			int temp=miniMapIndexPartMix[r1];
 			miniMapIndexPartMix[r1]=miniMapIndexPartMix[r2];
 			miniMapIndexPartMix[r2]=temp;
@@ -700,7 +700,7 @@ public class ColliderChecker : MonoBehaviour {
 			Vector3 dir = winningTarget-transform.position;
 			dir.Normalize();
 			transform.rotation = Quaternion.LookRotation(dir);
-			transform.Translate(dir*3.5f*Time.deltaTime,Space.Self);
+			transform.Translate(dir*3.5f*Time.deltaTime,Space.World);
 			return;
 		}
 		if(status == GameStatus.Playing) {
@@ -944,6 +944,10 @@ public class ColliderChecker : MonoBehaviour {
             Destroy(obj);
         }
 		
+		foreach (AnimationState state in animation)
+		{
+			state.speed = 1;
+		}
 		transform.animation.Play("idle",PlayMode.StopAll);
 	}
 }

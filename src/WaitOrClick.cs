@@ -12,7 +12,10 @@ public class WaitOrClick : MonoBehaviour {
 		if (canSkip) {
 			if (GUI.Button (new Rect (0, 0, Screen.width, Screen.height), string.Empty)) {
 				// The fade starts only when PlaySoundEffect returns true.
-				if (SoundEffectsManager.PlaySoundEffect(0)) CameraFade.GetInstance().FadeOut (nextScene);
+				if (SoundEffectsManager.PlaySoundEffect(0)) {
+					CameraFade.GetInstance().FadeOut (nextScene);
+					this.enabled = false;
+				}
 			}
 		}
 	}

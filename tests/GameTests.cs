@@ -163,6 +163,13 @@ public class GameTests
 		Cam().position = new Vector3(100, 3, -50);
 		Engine.Frame();
 		Assert.Equal((42f, -6f), (Cam().position.x, Cam().position.z));
+		// the translate mode follows in world space while the camera looks down at the player
+		CameraControllerScript follow = Player().GetComponent<CameraControllerScript>();
+		follow.cameraMode = CameraControllerScript.CameraMode.MoveTranslate;
+		follow.lookAtPlayer = true;
+		Cam().position = Player().position + camOffset - Vector3.forward * 2;
+		Engine.Run(3);
+		Assert.True((Cam().position - Player().position - camOffset).magnitude < 0.2f);
 		Assert.Empty(Host.Errors());
 	}
 
@@ -194,6 +201,7 @@ public class GameTests
 		Assert.Equal(ColliderChecker.GameStatus.Playing, Checker().status);
 		Assert.True(Controller().enabled);
 		Assert.Equal(new Vector3(s.from.Item1 - 1, 0, s.from.Item2 - 1), Player().position);
+		Assert.All(Player().animation.Cast<AnimationState>(), a => Assert.Equal(1f, a.speed));
 		Assert.Equal(0, Tagged("blood") + Tagged("Meat"));
 		Assert.Equal(before, look());
 		Assert.Empty(Host.Errors());

@@ -180,7 +180,9 @@ public class MenuTests
 		Host.Start("Credits");
 		Engine.Run(0.5f);
 		Engine.TapAt(100, 100);
-		Engine.Run(2.5f);
+		Engine.Run(1);
+		Engine.TapAt(100, 100);
+		Engine.Run(1.1f);
 		Assert.Equal("MainMenu", Application.loadedLevelName);
 		Assert.Empty(Host.Errors());
 	}

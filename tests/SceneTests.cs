@@ -41,6 +41,31 @@ public class SceneTests
 		Assert.Empty(Host.Errors());
 	}
 
+	// A fade takes its duration with a layout pass before each repaint; with no fade into the scene the overlay stays.
+	[Fact]
+	public void FadesKeepTheirDurationAndAStillOverlayStays()
+	{
+		Host.Start("Credits");
+		CameraFade fade = CameraFade.GetInstance();
+		fade.fadeIntoScene = false;
+		System.Func<bool> overlay = () => Engine.drawn.Any(d => d.kind == "Texture" && d.rect.x == -10);
+		Engine.Run(1);
+		Assert.True(overlay());
+		fade.FadeIn(1);
+		Engine.Run(1.1f);
+		Assert.False(overlay());
+		fade.FadeOut("MainMenu");
+		for (int i = 0; i < 45; i++) {
+			Event.current.type = EventType.Layout;
+			fade.OnGUI();
+			Engine.Frame();
+		}
+		Assert.Equal("Credits", Application.loadedLevelName);
+		Engine.Run(0.6f);
+		Assert.Equal("MainMenu", Application.loadedLevelName);
+		Assert.Empty(Host.Errors());
+	}
+
 	[Fact]
 	public void TrapAnimationsPlayTheirSounds()
 	{

@@ -69,6 +69,15 @@ namespace UnityEngine
 	{
 	}
 
+	// The host runs one GUI pass a frame, the repaint; Unity runs a layout pass before it.
+	public enum EventType { Layout, Repaint }
+
+	public class Event
+	{
+		public static Event current = new Event();
+		public EventType type = EventType.Repaint;
+	}
+
 	public static class GUI
 	{
 		static GUISkin currentSkin;
@@ -82,6 +91,7 @@ namespace UnityEngine
 
 		internal static void BeginFrame()
 		{
+			Event.current.type = EventType.Repaint;
 			currentSkin = null;
 			color = contentColor = Color.white;
 			groups.Clear();
