@@ -44,7 +44,7 @@ public class BackgroundCenter : MonoBehaviour {
 			int textureWidth = guiTexture.texture.width;
 			int textureHeight = guiTexture.texture.height;
 			
-			float currentRatio = (float) textureWidth/ (float) textureHeight;
+			float currentRatio = (float) textureWidth/ textureHeight;
 			
 			height = Screen.height;
 			width = height * currentRatio;

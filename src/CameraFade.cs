@@ -89,40 +89,28 @@ public class CameraFade : MonoBehaviour
 	}
 	
 	public static void FadeInMain(float duration,float to){
-		CameraFade cf = GetInstance();
-		
-		cf.FadeIn(duration,to);
+		GetInstance().FadeIn(duration,to);
 	}
 	
 
 	public static void FadeInMain(){
-		CameraFade cf = GetInstance();
-		
-		cf.FadeIn();
+		GetInstance().FadeIn();
 	}
 
 	public static void FadeInMain(float duration){
-		CameraFade cf = GetInstance();
-		
-		cf.FadeIn(duration);
+		GetInstance().FadeIn(duration);
 	}
 
 	public static void FadeOutMain(float duration, float to){
-		CameraFade cf = GetInstance();
-		
-		cf.FadeOut(duration,to);
+		GetInstance().FadeOut(duration,to);
 	}
 
 	public static void FadeOutMain(){
-		CameraFade cf = GetInstance();
-		
-		cf.FadeOut();
+		GetInstance().FadeOut();
 	}
 
 	public static void FadeOutMain(float duration){
-		CameraFade cf = GetInstance();
-		
-		cf.FadeOut(duration);
+		GetInstance().FadeOut(duration);
 	}
 
 	/// <summary>

@@ -136,7 +136,7 @@ public class ColliderChecker : MonoBehaviour {
 	void debugTrap() {
 		for(int iy=0;iy<miniMapsize;iy++) {	for(int ix=0;ix<miniMapsize;ix++) {
 				if(levelCreateScript.mazeLogicalInfo[ix,iy].hasTrap) {
-					GameObject sphere= (GameObject)Instantiate(Resources.Load("PositionSphere"),new Vector3(ix-1,1.5f,iy-1),Quaternion.AngleAxis(levelCreateScript.mazeLogicalInfo[ix,iy].trapRotation,Vector3.up));
+					Instantiate(Resources.Load("PositionSphere"),new Vector3(ix-1,1.5f,iy-1),Quaternion.AngleAxis(levelCreateScript.mazeLogicalInfo[ix,iy].trapRotation,Vector3.up));
 
 				}
 			}}
@@ -146,8 +146,7 @@ public class ColliderChecker : MonoBehaviour {
 		controller = (DotardPersonController)transform.gameObject.GetComponent("DotardPersonController");
 
 		{
-		 	GameObject tmpLG = GameObject.FindGameObjectWithTag("LevelGenerator");
-			levelCreateScript = (LevelCreateScript)tmpLG.GetComponent("LevelCreateScript");
+			levelCreateScript = (LevelCreateScript)GameObject.FindGameObjectWithTag("LevelGenerator").GetComponent("LevelCreateScript");
 		}
 		{
 			cameraControl= GameObject.FindGameObjectWithTag("CameraControl");
@@ -175,7 +174,7 @@ public class ColliderChecker : MonoBehaviour {
 		miniMapTexture.Apply();
 		dynamicMapCamera.camera.transparencySortMode = TransparencySortMode.Orthographic;
 		dynamicMap.renderer.material.mainTexture = miniMapTexture;
-		dynamicMap.renderer.material.mainTextureScale = new Vector2( (float)miniMapsize / (float)GlobalVariable.getMiniMapTextureSizeDimensions(),(float)miniMapsize / (float)GlobalVariable.getMiniMapTextureSizeDimensions());
+		dynamicMap.renderer.material.mainTextureScale = new Vector2( (float)miniMapsize / GlobalVariable.getMiniMapTextureSizeDimensions(),(float)miniMapsize / GlobalVariable.getMiniMapTextureSizeDimensions());
 		dynamicMap.transform.localPosition = new Vector3(dynamicMap.transform.localPosition.x,dynamicMap.transform.localPosition.y,miniMapReferenceSize[GlobalVariable.mazeSizeIndex]);
 		iconSize= miniMapIconReferenceSize[GlobalVariable.mazeSizeIndex];
 		iconSize*=playerIconZoomFactor;
@@ -340,9 +339,9 @@ public class ColliderChecker : MonoBehaviour {
 			float trapZ = other.transform.position.z;
 			
 			if(rotationVal == 0) {
-				transform.position = new Vector3(transform.position.x,transform.position.y,(float)trapZ);
+				transform.position = new Vector3(transform.position.x,transform.position.y,trapZ);
 			} else {
-				transform.position = new Vector3((float)trapX,transform.position.y,transform.position.z);
+				transform.position = new Vector3(trapX,transform.position.y,transform.position.z);
 			}
 			other.transform.parent.FindChild("Collider Spatial").gameObject.active=false;
 		}
@@ -367,7 +366,7 @@ public class ColliderChecker : MonoBehaviour {
 			if(trapAngle == 0) {
 				transform.position = new Vector3(trapx,transform.position.y,transform.position.z);
 			} else {
-				transform.position = new Vector3(transform.position.x,transform.position.y,(float)trapz);
+				transform.position = new Vector3(transform.position.x,transform.position.y,trapz);
 			}
 			if(violence) {
 				Transform doorLeft	 =other.transform.GetChild(0);
@@ -390,7 +389,7 @@ public class ColliderChecker : MonoBehaviour {
 			reduceTime();
 			HeadPlayerMesh.renderer.material.mainTexture=FlamePlayerTexture;
 			BodyPlayerMesh.renderer.material.mainTexture=FlamePlayerTexture;
-			HeadPlayerMesh.transform.GetChild(0).transform.animation.Play("FlameEffect");
+			HeadPlayerMesh.transform.GetChild(0).animation.Play("FlameEffect");
 			deadType = DeadType.FlameTrap;
 		} else if(other.tag.Equals("FinishArea")) {
 			if(!killedAlmostOneTime) {
@@ -449,7 +448,7 @@ public class ColliderChecker : MonoBehaviour {
 			fallingPos=0;
 			blockMovements=true;
 			if(violence) {
-				GameObject bldObj = (GameObject) Instantiate(Resources.Load("BloodBlade"),transform.position, Quaternion.identity);
+				Instantiate(Resources.Load("BloodBlade"),transform.position, Quaternion.identity);
 			}
 		} else if(other.tag.Equals("key")) {
 			other.animation.Play("MapCapture");
@@ -752,7 +751,6 @@ public class ColliderChecker : MonoBehaviour {
 				cameraControl.transform.position=new Vector3(cameraControl.transform.position.x,cameraOriginalYPosition,cameraControl.transform.position.z);
 			}
 			if(deadType== DeadType.GrinderTrap) {
-				fallingVel=fallingVel;
 				fallingPos += fallingVel*Time.deltaTime;
 				transform.position=new Vector3(transform.position.x,playerOriginalYPosition+fallingPos,transform.position.z);
 				cameraControl.transform.position=new Vector3(cameraControl.transform.position.x,cameraOriginalYPosition,cameraControl.transform.position.z);

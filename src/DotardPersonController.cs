@@ -19,8 +19,7 @@ public class DotardPersonController : MonoBehaviour {
 	Vector2 stickStart;
 	
 	void Start () {
-		GameObject tmpLG = GameObject.FindGameObjectWithTag("LevelGenerator");
-		levelCreateScript = (LevelCreateScript)tmpLG.GetComponent("LevelCreateScript");
+		levelCreateScript = (LevelCreateScript)GameObject.FindGameObjectWithTag("LevelGenerator").GetComponent("LevelCreateScript");
 		colliderChecker = (ColliderChecker)gameObject.GetComponent("ColliderChecker");
 	}
 	

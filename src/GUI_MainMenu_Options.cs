@@ -16,8 +16,7 @@ public class GUI_MainMenu_Options : GUI_MenuBase
 	/// </summary>
 	public override int numberOfRows()
 	{
-        int x = 3;
-		return x;
+		return 3;
 	}
 	
 	protected override void initMenuElements()

@@ -13,9 +13,7 @@ public class GUI_MainMenu_Records : GUI_MenuBase
 	/// </summary>
 	public override int numberOfRows()
 	{
-
-        int x = 2;
-		return x;
+		return 2;
 	}
 
 	protected override void initMenuElements()

@@ -12,8 +12,7 @@ public class GUI_MainMenu_Root : GUI_MenuBase
 	/// </summary>
 	public override int numberOfRows()
 	{
-		int x = 5;
-		return x;
+		return 5;
 	}
 	
 	protected override void initMenuElements()

@@ -452,10 +452,10 @@ public class GameGUI : BasicGUIFunction
 		// The camera fills a centered square of screen height by screen height, matching the boxes
 		// drawn in ShowMap mode.
 		colliderChecker.dynamicMapCamera.camera.rect = new Rect(
-				(float)fullMapArea.x / Screen.width, 
-				(float)0, 
-				(float)Screen.height/ (float)Screen.width, 
-				(float)1);
+				fullMapArea.x / Screen.width, 
+				0, 
+				(float)Screen.height/ Screen.width, 
+				1);
 		
 	}
 	

@@ -20,15 +20,15 @@ public class GuiTextureAspectRatioCorrection : MonoBehaviour {
 			double pixelWidth = transform.localScale.x * Screen.width;
 			// E.g. 256x128 texture at 0.5 of a 960-wide screen: 480 px wide, 240 px high, 240/640
 			// = 0.375 scale on a 640-high screen.
-			double pixelHeight = (double) guiTexture.texture.height / (double) guiTexture.texture.width * pixelWidth;
-			float scaleY = (float) (pixelHeight / (float) Screen.height);
+			double pixelHeight = (double) guiTexture.texture.height / guiTexture.texture.width * pixelWidth;
+			float scaleY = (float) (pixelHeight / Screen.height);
 			
 			transform.localScale = new Vector3(transform.localScale.x, scaleY, transform.localScale.z);
 		} else {
 			//keep the height, adapt the width to the texture ratio
 			double pixelHeight = transform.localScale.y * Screen.height;
-			double pixelWidth = (double) guiTexture.texture.width / (double) guiTexture.texture.height * pixelHeight;
-			float scaleX = (float) (pixelWidth / (float) Screen.width);
+			double pixelWidth = (double) guiTexture.texture.width / guiTexture.texture.height * pixelHeight;
+			float scaleX = (float) (pixelWidth / Screen.width);
 			
 			transform.localScale = new Vector3(scaleX, transform.localScale.y, transform.localScale.z);
 		}
