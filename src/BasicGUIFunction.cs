@@ -90,20 +90,20 @@ public class BasicGUIFunction : MultiResolutionGUI {
     protected bool forwardMenu(string name, bool upper, GUISkin skin)
     {
         GUI.skin = skin;
-        Texture2D fordward = null;
+        Texture2D forward = null;
         if(colorStyle == ColorStyle.Black)
         {
-            fordward = blackForward;
+            forward = blackForward;
             skin.button.normal.textColor = Color.black;
         }
         else
         {
-            fordward = whiteForward;
+            forward = whiteForward;
             skin.button.normal.textColor = Color.white;
         }
         
         Vector2 textSize = skin.button.CalcSize(new GUIContent(name));
-        Vector2 picSize = new Vector2(fordward.width * (textSize.y / fordward.height) * 0.6f, textSize.y * 0.6f);
+        Vector2 picSize = new Vector2(forward.width * (textSize.y / forward.height) * 0.6f, textSize.y * 0.6f);
 
         float yPosition = 8 * Screen.height / 320f;
         float yOffset = 0;
@@ -114,7 +114,7 @@ public class BasicGUIFunction : MultiResolutionGUI {
         }
 
         bool wasPressed = false;
-        if( GUI.Button( new Rect(Screen.width - 10.0f - picSize.x, yPosition, picSize.x,picSize.y), fordward) )
+        if( GUI.Button( new Rect(Screen.width - 10.0f - picSize.x, yPosition, picSize.x,picSize.y), forward) )
         {
             wasPressed = true;
         }

@@ -128,7 +128,7 @@ public class CameraFade : MonoBehaviour
 		return cameraFade;
 	}
 	
-    public  static  Texture2D blackTexure;
+    public  static  Texture2D blackTexture;
 	
     public void Start() {
 	
@@ -142,16 +142,16 @@ public class CameraFade : MonoBehaviour
 		
 		
 		
-		blackTexure = new  Texture2D(1, 1);
-		blackTexure.SetPixel(0, 0, Color.black);
-		blackTexure.Apply();
+		blackTexture = new  Texture2D(1, 1);
+		blackTexture.SetPixel(0, 0, Color.black);
+		blackTexture.Apply();
 		
 		
 		// If the fade texture is NULL, use the black texture instead
         if (fadeTexture != null) {
             backgroundStyle.normal.background = fadeTexture;
         } else {
-			backgroundStyle.normal.background = blackTexure;
+			backgroundStyle.normal.background = blackTexture;
 		}
 		
 		// Alpha is set after the textures so the first OnGUI already draws with startAlpha.

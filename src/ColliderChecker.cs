@@ -42,7 +42,7 @@ public class ColliderChecker : MonoBehaviour {
 	public bool debugStopOnCollision = false;
 	public Texture2D miniMapTexture;
 	GameGUI gameGUI;
-	bool killedAlmostOneTime=false;
+	bool killedAtLeastOnce=false;
 	public int miniMapsize;
 	public Texture2D miniMapBaseTexture,overMiniMap;
 	public bool hasFindKey = true;
@@ -249,14 +249,14 @@ public class ColliderChecker : MonoBehaviour {
 		}
 		else if(other.tag.Equals("map")) {
 			increaseTime();
-			int intMapFromZero=gameGUI.notifyMapFound();
-			revealMapZone(miniMapIndexPartMix[intMapFromZero-1]);
+			int mapsFound=gameGUI.notifyMapFound();
+			revealMapZone(miniMapIndexPartMix[mapsFound-1]);
 			other.animation.Play("MapCapture");
 
 			int mapPosx = (int)(transform.position.x+1.5f);
 			int mapPosy = (int)(transform.position.z+1.5f);
 			removeIconFromMap("Icon_Map",mapPosx,mapPosy);
-			if(intMapFromZero==GlobalVariable.mapPartNumberOfPieces) {
+			if(mapsFound==GlobalVariable.mapPartNumberOfPieces) {
 				if(GlobalVariable.timeLimit>0) {
 					string mapFindedAllStr="mapall"+GlobalVariable.mazeSizeIndex;
 					GameCenter.ReportProgressTick(mapFindedAllStr,1);
@@ -269,7 +269,7 @@ public class ColliderChecker : MonoBehaviour {
 		}
 		else if(other.tag.Equals("Gate_Dead")) {
 			reportDeath("gate");
-			killedAlmostOneTime=true;
+			killedAtLeastOnce=true;
 			StopDeadEffectAfter=3.0f;
 			reduceTime();
 			hidePlayer();
@@ -284,7 +284,7 @@ public class ColliderChecker : MonoBehaviour {
 		}
 		else if(other.tag.Equals("Gate_Dead_Back")) {
 			reportDeath("gate");
-			killedAlmostOneTime=true;
+			killedAtLeastOnce=true;
 			StopDeadEffectAfter=3.0f;
 			reduceTime();
 			hidePlayer();
@@ -300,7 +300,7 @@ public class ColliderChecker : MonoBehaviour {
 
 		else if(other.tag.Equals("CatapultTrap")) {
  			reportDeath("catapult");
-			killedAlmostOneTime=true;
+			killedAtLeastOnce=true;
 			audio.clip=AudioCatapultTrap;
 			audio.Play();
 			StopDeadEffectAfter=3.0f;
@@ -313,7 +313,7 @@ public class ColliderChecker : MonoBehaviour {
 		}
 		else if(other.tag.Equals("Grinder_Dead")) {
  			reportDeath("grind");
-			killedAlmostOneTime=true;
+			killedAtLeastOnce=true;
 			audio.clip=AudioGrinderTrap;
 			audio.Play();
 			StopDeadEffectAfter=2.0f;
@@ -347,7 +347,7 @@ public class ColliderChecker : MonoBehaviour {
 		}
 		else if(other.tag.Equals("WallTrap")) {
 			reportDeath("wall");
-			killedAlmostOneTime=true;
+			killedAtLeastOnce=true;
 			audio.clip = AudioWallTrap;
 			audio.Play();
 			StopDeadEffectAfter=1.0f;
@@ -382,7 +382,7 @@ public class ColliderChecker : MonoBehaviour {
 		}
 		else if(other.tag.Equals("FlameTrap")) {
 			reportDeath("flame");
-			killedAlmostOneTime=true;
+			killedAtLeastOnce=true;
 			audio.clip=AudioFlameTrap;
 			audio.Play();
 			StopDeadEffectAfter=2.0f;
@@ -392,7 +392,7 @@ public class ColliderChecker : MonoBehaviour {
 			HeadPlayerMesh.transform.GetChild(0).animation.Play("FlameEffect");
 			deadType = DeadType.FlameTrap;
 		} else if(other.tag.Equals("FinishArea")) {
-			if(!killedAlmostOneTime) {
+			if(!killedAtLeastOnce) {
 				string onesDifficulty="nodead"+GlobalVariable.mazeDifficultyIndex;
 				GameCenter.ReportProgressTick(onesDifficulty,1);
 			}
@@ -408,8 +408,8 @@ public class ColliderChecker : MonoBehaviour {
 			winningTarget = new Vector3(other.transform.position.x,transform.position.y,other.transform.position.z)+Vector3.forward*2;
 			audio.clip = AudioFinish;
 			audio.Play();
-			CameraFade.blackTexure.SetPixel(1,1,Color.white);
-			CameraFade.blackTexure.Apply();
+			CameraFade.blackTexture.SetPixel(1,1,Color.white);
+			CameraFade.blackTexture.Apply();
 			animation.Play("fuga",AnimationPlayMode.Mix);
 			status = GameStatus.Winning;
 			controller.enabled=false;
@@ -420,7 +420,7 @@ public class ColliderChecker : MonoBehaviour {
 		}
 		else if(other.tag.Equals("DoorTrap")) {
 			reportDeath("door");
-			killedAlmostOneTime=true;
+			killedAtLeastOnce=true;
 			audio.clip = AudioDoorTrap;
 			audio.Play();
 			StopDeadEffectAfter=1.5f;
@@ -438,7 +438,7 @@ public class ColliderChecker : MonoBehaviour {
 			fallingVel=0;
 		} else if(other.tag.Equals("BladeTrap")) {
 			reportDeath("blade");
-			killedAlmostOneTime=true;
+			killedAtLeastOnce=true;
 			audio.clip = AudioBladeTrap;
 			audio.Play();
 			StopDeadEffectAfter=bladeDeathDuration;
@@ -484,10 +484,10 @@ public class ColliderChecker : MonoBehaviour {
 	
 	void setTextureOnGrinder(Texture newTexture) {
 		GameObject refParent = lastTrapColliding.transform.parent.gameObject;
-		Transform FisrtRoller= refParent.transform.FindChild("FirstRoller");
+		Transform FirstRoller= refParent.transform.FindChild("FirstRoller");
 		Transform SecondRoller= refParent.transform.FindChild("SecondRoller");
-		FisrtRoller.FindChild("Grinder_Wheels01").renderer.material.mainTexture=newTexture;
-		FisrtRoller.FindChild("Grinder_Wheels02").renderer.material.mainTexture=newTexture;
+		FirstRoller.FindChild("Grinder_Wheels01").renderer.material.mainTexture=newTexture;
+		FirstRoller.FindChild("Grinder_Wheels02").renderer.material.mainTexture=newTexture;
 		SecondRoller.FindChild("Grinder_Wheels01").renderer.material.mainTexture=newTexture;
 		SecondRoller.FindChild("Grinder_Wheels02").renderer.material.mainTexture=newTexture;
 	}
@@ -516,7 +516,7 @@ public class ColliderChecker : MonoBehaviour {
 			if(blackFade>0) {
 				Color cOriginal = GUI.color;
 				GUI.color= new Color(1,1,1,blackFade);
-				GUI.DrawTexture(new Rect(0.0f,ScrollDownPosition, Screen.width, Screen.height), CameraFade.blackTexure, ScaleMode.StretchToFill);
+				GUI.DrawTexture(new Rect(0.0f,ScrollDownPosition, Screen.width, Screen.height), CameraFade.blackTexture, ScaleMode.StretchToFill);
 				GUI.color=cOriginal;
 			}
 			GUI.DrawTexture(new Rect(0.0f,ScrollDownPosition, Screen.width, Screen.height), GridTexture, ScaleMode.StretchToFill);
@@ -759,9 +759,9 @@ public class ColliderChecker : MonoBehaviour {
 						meatPiecesEmitted++;
 						meatTimeLastEmit=Time.time;
 						GameObject obj = ((GameObject) Instantiate( Resources.Load("MeatPiece"+meatPiecesEmitted),lastTrapColliding.transform.position+Vector3.up*1f, Quaternion.identity));
-						int himself = (int)(lastTrapColliding.transform.rotation.eulerAngles.y/90);
+						int trapQuarterTurns = (int)(lastTrapColliding.transform.rotation.eulerAngles.y/90);
 						Vector3 rndFromTo = new Vector3(Random.Range(meatVelocityFrom.x,meatVelocityTo.x),Random.Range(meatVelocityFrom.y,meatVelocityTo.y),Random.Range(meatVelocityFrom.z,meatVelocityTo.z));
-						if( (himself & 1) == 0) {
+						if( (trapQuarterTurns & 1) == 0) {
 							obj.rigidbody.velocity=new Vector3(rndFromTo.x,rndFromTo.y,rndFromTo.z);
 						} else {
 							obj.rigidbody.velocity=new Vector3(rndFromTo.z,rndFromTo.y,rndFromTo.x);

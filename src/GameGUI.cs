@@ -151,10 +151,10 @@ public class GameGUI : BasicGUIFunction
     /// Moving the start forward adds time and starts the "+N" pop-up, which uses the same fade
     /// color as a penalty.
     /// </summary>
-    public void timeIncrease(int timeLosed)
+    public void timeIncrease(int timeGained)
     {
-        timeStart += timeLosed;
-        effectTimeLoseString = "+" + timeLosed.ToString();
+        timeStart += timeGained;
+        effectTimeLoseString = "+" + timeGained.ToString();
         effectTimeLoseActive = EffectTimeChangeState.Positive;
         effectTimeLoseStart = Time.time;
     }
@@ -167,9 +167,9 @@ public class GameGUI : BasicGUIFunction
         // every side.
         float pix = Screen.height / 320.0f * 3;
 
-        Rect mindMapArea = MapInfoMini.guiText.GetScreenRect();
+        Rect miniMapInfoArea = MapInfoMini.guiText.GetScreenRect();
         Vector2 texturePos;
-        texturePos = new Vector2(mindMapArea.x, mindMapArea.height);
+        texturePos = new Vector2(miniMapInfoArea.x, miniMapInfoArea.height);
         miniMapArea = new Rect( 
                 texturePos.x,
                 texturePos.y,

@@ -108,8 +108,8 @@ public class Gui_MainMenu : BasicGUIFunction {
     {
         // The width of 27 'M' glyphs serves as a fixed panel width wide enough for the longest
         // entry.
-        GUIContent featuredSearch = new GUIContent("MMMMMMMMMMMMMMMMMMMMMMMMMMM");
-        Vector2 size = GUI.skin.label.CalcSize(featuredSearch);
+        GUIContent widthSample = new GUIContent("MMMMMMMMMMMMMMMMMMMMMMMMMMM");
+        Vector2 size = GUI.skin.label.CalcSize(widthSample);
         float menuLength = size.x;
         int numberOfRows = menus[ (int)kind ].numberOfRows();
         // Height comes from the declared row count, so numberOfRows must match the rows actually

@@ -56,10 +56,10 @@ public class SectionsData {
 		}
 		
 		// items[0] _ | _ | _
-		int i2 = 0;
+		int itemIndex = 0;
 		// Straight section: spots run along y. Trap_Gate is allowed only at -1 and 0, and only the
 		// middle Oil is turned 90.
-		items [i2].trapPositions = new TrapPositionData[] {
+		items [itemIndex].trapPositions = new TrapPositionData[] {
 				new TrapPositionData(0, -1,"DoorTrap", 90),
 				new TrapPositionData(0, 0,"DoorTrap", 90),
 				new TrapPositionData(0, 1,"DoorTrap", 270),
@@ -92,12 +92,12 @@ public class SectionsData {
 				new TrapPositionData(0, 1,"Oil",0),
 				
 			};
-		// Each i2++ moves to the next section, so the blocks must stay in index order. Moving one
-		// gives its trap list to another section.
-		i2++;
+		// Each itemIndex++ moves to the next section, so the blocks must stay in index order. Moving
+		// one gives its trap list to another section.
+		itemIndex++;
 		// items[1] |_| _ |
 		// all available
-		items [i2].trapPositions = new TrapPositionData[] {
+		items [itemIndex].trapPositions = new TrapPositionData[] {
 				new TrapPositionData(-1, 0, "DoorTrap", 180),
 				new TrapPositionData(0, 0, "DoorTrap", 0),
 				new TrapPositionData(0, -1, "DoorTrap", 90),
@@ -127,10 +127,10 @@ public class SectionsData {
 			};
 		// Index 2 is the piece the helper picks for a room with no closed side (bit 0). It allows all
 		// five spots, including both x offsets.
-		i2++;
+		itemIndex++;
 		// items[2] _ | _
 		// all available
-		items [i2].trapPositions = new TrapPositionData[] {
+		items [itemIndex].trapPositions = new TrapPositionData[] {
 				new TrapPositionData(-1, 0, "DoorTrap", 0),
 				new TrapPositionData(1, 0, "DoorTrap", 0),
 				new TrapPositionData(0, 0, "DoorTrap", 0),
@@ -175,10 +175,10 @@ public class SectionsData {
 			};
 		// Index 3 serves rooms with a single closed side. It has two Trap_Gate spots, (0,1) and (0,0),
 		// both turned 270.
-		i2++;
+		itemIndex++;
 		// items[3] |_ | _
 		// all available
-		items [i2].trapPositions = new TrapPositionData[] {
+		items [itemIndex].trapPositions = new TrapPositionData[] {
 			
 			new TrapPositionData(-1, 0, "DoorTrap", 180),
 			new TrapPositionData(0, 0, "DoorTrap", 0),
@@ -218,9 +218,9 @@ public class SectionsData {
 		};
 		// Index 4 serves rooms with three closed sides and equals
 		// SectionInstanciateHelper.BLIND_WAY_SECTIONINDEX. Only (1,0) and (0,0) take traps.
-		i2++;
+		itemIndex++;
 		//items[4] _|_|| _
-		items [i2].trapPositions = new TrapPositionData[] {
+		items [itemIndex].trapPositions = new TrapPositionData[] {
 			new TrapPositionData(1, 0, "DoorTrap", 0),
 			new TrapPositionData(0, 0, "DoorTrap", 180),
 
@@ -247,16 +247,16 @@ public class SectionsData {
 			};
 		// Index 5 is the piece with four closed sides. It gets an empty array rather than null, so code
 		// iterating it sees no traps instead of failing.
-		i2++;
+		itemIndex++;
 		//items[5] SPAWN
-		items [i2].trapPositions = new TrapPositionData[]{};
-		i2++;
+		items [itemIndex].trapPositions = new TrapPositionData[]{};
+		itemIndex++;
 		
 		// variant items
 		
-		int i3 = 0;
+		int variantIndex = 0;
 		// no more walls
-		variantItems[i3].trapPositions = new TrapPositionData[]{
+		variantItems[variantIndex].trapPositions = new TrapPositionData[]{
 			new TrapPositionData(0,0,"Var_CollapsedCorridor",0),
 			
 			new TrapPositionData(0,0,"Var_CollapsedCorridorMini",0),
@@ -267,9 +267,9 @@ public class SectionsData {
 			new TrapPositionData(0, -1,"Var_Shrinkage",0),
 			new TrapPositionData(0, 1,"Var_Shrinkage",0),
 		};
-		i3++;
+		variantIndex++;
 		// Gate |_
-		variantItems[i3].trapPositions = new TrapPositionData[]{
+		variantItems[variantIndex].trapPositions = new TrapPositionData[]{
 			new TrapPositionData(-1, 0,"Var_CollapsedCorridorMini",90),
 			new TrapPositionData(0, -1,"Var_CollapsedCorridorMini",0),
 			
@@ -277,9 +277,9 @@ public class SectionsData {
 			new TrapPositionData(0, -1,"Var_Shrinkage",0),
 			
 		};
-		i3++;
+		variantIndex++;
 		// Gate  _|_
-		variantItems[i3].trapPositions = new TrapPositionData[]{
+		variantItems[variantIndex].trapPositions = new TrapPositionData[]{
 			new TrapPositionData(-1, 0,"Var_CollapsedCorridorMini",90),
 			new TrapPositionData(1, 0,"Var_CollapsedCorridorMini",90),
 			new TrapPositionData(0, -1,"Var_CollapsedCorridorMini",0),
@@ -290,9 +290,9 @@ public class SectionsData {
 			new TrapPositionData(0, -1,"Var_Shrinkage",0),
 			new TrapPositionData(0, 1,"Var_Shrinkage",0),
 		};
-		i3++;
+		variantIndex++;
 		// Gate |_|
-		variantItems[i3].trapPositions = new TrapPositionData[]{
+		variantItems[variantIndex].trapPositions = new TrapPositionData[]{
 			new TrapPositionData(-1, 0,"Var_CollapsedCorridorMini",90),
 			new TrapPositionData(0, -1,"Var_CollapsedCorridorMini",0),
 			new TrapPositionData(0, 1,"Var_CollapsedCorridorMini",0),
@@ -301,19 +301,19 @@ public class SectionsData {
 			new TrapPositionData(0, -1,"Var_Shrinkage",0),
 			new TrapPositionData(0, 1,"Var_Shrinkage",0),
 		};
-		i3++;
+		variantIndex++;
 		// Gate
-		variantItems[i3].trapPositions = new TrapPositionData[]{
+		variantItems[variantIndex].trapPositions = new TrapPositionData[]{
 			new TrapPositionData(0, -1,"Var_CollapsedDeadEnd",270),
 			
 		};
 		// Variant 5 is empty, like items[5], and kept non-null for the same reason.
-		i3++;
+		variantIndex++;
 		
 		// Gate
-		variantItems[i3].trapPositions = new TrapPositionData[]{
+		variantItems[variantIndex].trapPositions = new TrapPositionData[]{
 			
 		};
-		i3++;
+		variantIndex++;
 	}
 }
